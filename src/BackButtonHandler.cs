@@ -26,15 +26,6 @@ public class BackButtonHandler : MonoBehaviour
 			//Check if popup is active
 			if (popUp != null && popUp.activeSelf)
 			{
-				Transform[] t = popUp.transform.GetComponentsInChildren<Transform>();
-				foreach (Transform trans in t)
-				{
-					if (trans.tag == "BackButton" && trans.gameObject.activeSelf)
-					{
-						SendClick(trans.gameObject);
-						break;
-					}
-				}
 				SendClick(FindFirstChildActiveBackButton(popUp));
 			}
 			//Check if forge is active
@@ -65,9 +56,11 @@ public class BackButtonHandler : MonoBehaviour
 		}
 	}
 
+	// A panel without an active back button gets no click.
 	private void SendClick(GameObject button)
 	{
-		button.SendMessage("Send", SendMessageOptions.DontRequireReceiver);
+		if (button != null)
+			button.SendMessage("Send", SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>

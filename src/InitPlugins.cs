@@ -98,9 +98,9 @@ public class InitPlugins : MonoBehaviour
                             Localization.instance.Get("STR_MAT_VIDEO_NOT_AVAILABLE"), 
                             PopUpManager.PopUpButtons.Cancel
                         );
-                    // When a video was asked for as an interstitial and fails, it falls back to an
+                    // When a video fails while the last request was a plain ad, it falls back to an
                     // interstitial ad.
-                    if (AdsManager.type == AdsManager.Type.interstitial)
+                    if (AdsManager.type == AdsManager.Type.showad)
                         HZInterstitialAd.show();
                 }
             }

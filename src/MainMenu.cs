@@ -14,14 +14,13 @@ public class MainMenu : MonoBehaviour {
 
 		Destroy (debugButton);
 
-		// Notifications default to on when never saved. Both paths clear pending notifications
-		// before scheduling, so repeated menu visits do not stack reminders.
+		// Notifications default to on when never saved. Both paths clear pending notifications; only
+		// with notifications on is the reminder scheduled again, so menu visits do not stack them.
 		if (PlayerPrefs.GetInt ("NOTIFICATIONS_ON", 1) == 1) {
 			PushNotificationsAndroid.instance.clearLocalNotifications ();//Clear all on start
 			PushNotificationsAndroid.instance.scheduleLocalNotification (Localization.instance.Get("STR_NOTIFICATION_WOSH"), 72000 );
 		} else {
 			PushNotificationsAndroid.instance.clearLocalNotifications();
-			PushNotificationsAndroid.instance.scheduleLocalNotification (Localization.instance.Get("STR_NOTIFICATION_WOSH"), 72000 );
 		}
 
 		StartCoroutine (ShowDailyReward ());

@@ -8,7 +8,18 @@ public class PopUp : MonoBehaviour {
 	private bool withAction = false;
 	private ButtonAction confirmationAction;
 
+	public UILabel titleLabel;
+	public UILabel descriptionLabel;
+	public GameObject okButton;
+	public GameObject yesButton;
+	public GameObject noButton;
+	public GameObject cancelButton;
+
+	// The popup starts closed; PopUpManager opens it.
 	void Awake(){
+		popUpManager = PopUpManager.GetInstance();
+		popUpManager.popUp = this;
+		gameObject.SetActive(false);
 	}
 
 	public void CreatePopUp(string title, string description, float width)
@@ -39,7 +50,10 @@ public class PopUp : MonoBehaviour {
 	}
 
 	public void CreatePopUpButtons(string title, string description, float width, float textOffset){
-
+		tempWidth = width;
+		titleLabel.text = title;
+		descriptionLabel.text = description;
+		descriptionLabel.transform.localPosition = new Vector3(descriptionLabel.transform.localPosition.x, textOffset, 0);
 	}
 
 
@@ -57,10 +71,16 @@ public class PopUp : MonoBehaviour {
 			// Only the flag is reset; confirmationAction keeps its value.
 			withAction = false; 
 		}
+		gameObject.SetActive(false);
 	}
 	
 	//Chamar esse metodo do objeto spawnado
+	// The popup closes before the action runs, so a popup the action opens stays on screen.
 	public void Confirm () {
 		Debug.Log ("Confirm");
+		ButtonAction action = withAction ? confirmationAction : null;
+		OnDismiss();
+		if (action != null)
+			action.Send();
 	}
 }

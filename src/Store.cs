@@ -40,8 +40,8 @@ public class Store : MonoBehaviour {
     public UIGrid itemsGrid;
 
     /// <summary>
-    /// Eight slots, filled by GetButtonsArray. ButtonShop is never placed here, so
-    /// ShowItemStoreAndSnapToGold highlights nothing and dims every listed button.
+    /// Eight slots, filled by GetButtonsArray. ButtonShop is not among them; the gold page lights
+    /// ButtonCurrency.
     /// </summary>
     private GameObject[] StoreButtons = new GameObject[8];
 
@@ -313,7 +313,7 @@ public class Store : MonoBehaviour {
 		currentState = shopState.ItemShop;
 		itemStore.SetActive(true);
 		skillStore.SetActive(false);
-        SetButtonActive (ButtonShop);
+        SetButtonActive (ButtonCurrency);
 		GameObject.Find("01PanelItems").GetComponent<StoreScroll>().SnapToGold();
 
         if (PlayerPrefs.GetInt("paused") == 1) {

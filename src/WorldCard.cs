@@ -22,9 +22,6 @@ public class WorldCard : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-		// This wipes every saved preference each time a card starts, including the progress read
-		// just below.
-		PlayerPrefs.DeleteAll();
         draggablePanel = transform.parent.parent.GetComponent<UIDraggablePanel>();
         dungeon = GameObject.Find("Dungeon");
         dungeonMgr = dungeon.GetComponent<DungeonManager>();

@@ -138,8 +138,8 @@ public class WorldCard2 : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clicking an unlocked world stores it as the last world and resets the last level to the
-    /// first.
+    /// Clicking an unlocked world stores it as the last world, resets the last level to the
+    /// first and selects it.
     /// </summary>
     void OnClick()
     {
@@ -147,6 +147,7 @@ public class WorldCard2 : MonoBehaviour {
             PlayerPrefs.SetInt("lastWorldIndex", worldIndex);
             PlayerPrefs.SetInt("lastLevelIndex", 0);
             PlayerPrefs.Save();    
+            SelectedCard();
         }
     }
 

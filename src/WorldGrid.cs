@@ -92,8 +92,7 @@ public class WorldGrid : MonoBehaviour {
     }
 
     /// <summary>
-    /// The popup fires inside the loop, so once the highest world rises above the saved value it is
-    /// shown again on every later iteration.
+    /// The popup shows once, after the loop, when the highest open world rose above the saved value.
     /// </summary>
     void SetHighestUnlockedWorld()
     {
@@ -106,17 +105,17 @@ public class WorldGrid : MonoBehaviour {
                 if (i > highestUnlockedWorld )
                     highestUnlockedWorld = i;
             }
-
-            if (lastHighestUnlockedWorld < highestUnlockedWorld)
-            {
-                Localization localized = Localization.instance;
-
-                PopUpManager popupManager = PopUpManager.GetInstance() as PopUpManager;
-                string message = String.Format(localized.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localized.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
-                popupManager.Show(localized.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.OK, null, null, 0f);
-            }
-            PlayerPrefs.SetInt("highestUnlockedWorld", highestUnlockedWorld);
         }
+
+        if (lastHighestUnlockedWorld < highestUnlockedWorld)
+        {
+            Localization localized = Localization.instance;
+
+            PopUpManager popupManager = PopUpManager.GetInstance() as PopUpManager;
+            string message = String.Format(localized.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localized.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
+            popupManager.Show(localized.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.OK, null, null, 0f);
+        }
+        PlayerPrefs.SetInt("highestUnlockedWorld", highestUnlockedWorld);
 
     }
 

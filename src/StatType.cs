@@ -1,0 +1,8 @@
+public enum StatType {
+	HEALTH
+}
+
+public enum StatModifierType {
+	BUFF,
+	HEAL_FULL
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StoreSkill : MonoBehaviour {
+	public GameObject detailSkillPanel;
+
+	public void ShowDetailSkillPanel() {
+		detailSkillPanel.SetActive(true);
+	}
+}

@@ -60,7 +60,7 @@ public static class Scenes
 		// The dungeon, its rooms and the teleport in the exit room.
 		s.dungeon = Make("Dungeon");
 		DungeonManager dm = s.dungeon.AddComponent<DungeonManager>();
-		s.dungeon.AddComponent<coDungeonImplementorDinky>();
+		coDungeonImplementorDinky implementor = s.dungeon.AddComponent<coDungeonImplementorDinky>();
 		s.dungeon.AddComponent<csRuntimeGenerator>();
 		dm.worldsTextAsset = new TextAsset[3];
 		for (int i = 0; i < 3; i++)
@@ -71,6 +71,8 @@ public static class Scenes
 		Make("PlayerSpawnPoint", s.bossRoom).transform.localPosition = new Vector3(0, 1, 5);
 		dm.exitRooms = new[] { s.exitRoom };
 		dm.bossRooms = new[] { s.bossRoom };
+		implementor.Exit = s.exitRoom;
+		implementor.BossRoom = s.bossRoom;
 		GameObject fade = Make("ScreenFade");
 		fade.AddComponent<UISprite>();
 		fade.AddComponent<TweenColor>().duration = 0.5f;

@@ -8,8 +8,6 @@ public class IconDictionary {
 		{ "POTION_HEALTH", "icon_potion_health" },
 		{ "POTION_STRENGTH", "icon_potion_strength" },
 		{ "ELEMENT_FIRE", "icon_element_fire" },
-		{ "ELEMENT_ICE", "icon_element_ice" },
 		{ "RING_HEALTH", "icon_ring_health" },
-		{ "AMULET_HEALTH", "icon_amulet_health" },
 	};
 }

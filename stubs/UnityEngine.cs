@@ -192,20 +192,14 @@ namespace UnityEngine
 			return Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName) { SendMessage(methodName, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Host.Deliver(new[] { this }, methodName, new object[0], options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Host.Deliver(new[] { this }, methodName, new[] { value }, options); }
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void BroadcastMessage(string methodName)
 		{
-			Host.Deliver(new[] { this }, methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Host.Deliver(Tree().Where(g => g.activeInHierarchy), methodName, value, options);
+			Host.Deliver(Tree().Where(g => g.activeInHierarchy), methodName, new object[0], SendMessageOptions.RequireReceiver);
 		}
 
 		public static GameObject Find(string name) { return Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
@@ -227,10 +221,8 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -358,7 +350,6 @@ namespace UnityEngine
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Vector4
@@ -430,7 +421,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 
 	public class Mesh : Object
@@ -572,7 +562,7 @@ namespace UnityEngine
 		internal static float unscaledDeltaTime;
 	}
 
-	public enum SystemLanguage { English, Portuguese, Spanish, French, German }
+	public enum SystemLanguage { English, Portuguese }
 
 	public static class Application
 	{
@@ -749,13 +739,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
+		internal static void Deliver(IEnumerable<GameObject> targets, string methodName, object[] args, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (GameObject go in targets.ToList())
 			{
 				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
-					received |= value == null ? Call(b, methodName) : Call(b, methodName, value);
+					received |= Call(b, methodName, args);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

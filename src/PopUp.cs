@@ -50,10 +50,8 @@ public class PopUp : MonoBehaviour {
 	}
 
 	public void CreatePopUpButtons(string title, string description, float width, float textOffset){
-		tempWidth = width;
 		titleLabel.text = title;
 		descriptionLabel.text = description;
-		descriptionLabel.transform.localPosition = new Vector3(descriptionLabel.transform.localPosition.x, textOffset, 0);
 	}
 
 

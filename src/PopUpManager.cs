@@ -29,7 +29,7 @@ public class PopUpManager {
 	}
 
 	/// <summary>
-	/// reward, when not empty, is a line shown under the message; textOffset moves the text.
+	/// reward, when not empty, is a line shown under the message.
 	/// </summary>
 	public void Show(string title, string message, PopUpButtons buttons, ButtonAction action, string reward, float textOffset) {
 		popUp.gameObject.SetActive(true);

@@ -92,7 +92,8 @@ public class WorldGrid : MonoBehaviour {
     }
 
     /// <summary>
-    /// The popup shows once, after the loop, when the highest open world rose above the saved value.
+    /// The popup shows once, on the last iteration, when the highest open world rose above the saved
+    /// value.
     /// </summary>
     void SetHighestUnlockedWorld()
     {
@@ -105,17 +106,17 @@ public class WorldGrid : MonoBehaviour {
                 if (i > highestUnlockedWorld )
                     highestUnlockedWorld = i;
             }
-        }
 
-        if (lastHighestUnlockedWorld < highestUnlockedWorld)
-        {
-            Localization localized = Localization.instance;
+            if (lastHighestUnlockedWorld < highestUnlockedWorld && i == worldCount - 1)
+            {
+                Localization localized = Localization.instance;
 
-            PopUpManager popupManager = PopUpManager.GetInstance() as PopUpManager;
-            string message = String.Format(localized.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localized.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
-            popupManager.Show(localized.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.OK, null, null, 0f);
+                PopUpManager popupManager = PopUpManager.GetInstance() as PopUpManager;
+                string message = String.Format(localized.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localized.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
+                popupManager.Show(localized.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.OK, null, null, 0f);
+            }
+            PlayerPrefs.SetInt("highestUnlockedWorld", highestUnlockedWorld);
         }
-        PlayerPrefs.SetInt("highestUnlockedWorld", highestUnlockedWorld);
 
     }
 

@@ -651,7 +651,7 @@ namespace UnityEngine
 			if (loading)
 			{
 				loading = false;
-				foreach (GameObject go in objects.ToList())
+				foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList())
 					Woken(go, true);
 			}
 			List<Behaviour> waiting;

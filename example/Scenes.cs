@@ -93,6 +93,12 @@ public static class Scenes
 		popUp.noButton = Make("ButtonNo", s.popUp);
 		popUp.cancelButton = Make("ButtonCancel", s.popUp);
 		popUp.noButton.tag = popUp.cancelButton.tag = popUp.okButton.tag = "BackButton";
+		foreach (GameObject button in new[] { popUp.okButton, popUp.yesButton, popUp.noButton, popUp.cancelButton })
+		{
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = s.popUp;
+			message.functionName = button == popUp.yesButton ? "Confirm" : "OnDismiss";
+		}
 		s.tutorial = Make("Tutorial");
 		TutorialController tutorial = s.tutorial.AddComponent<TutorialController>();
 		tutorial.label = Label<UILabel>("Label", s.tutorial);

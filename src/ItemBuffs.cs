@@ -26,12 +26,15 @@ public class ItemBuffs : MonoBehaviour {
 		currentLevel = level;
 	}
 
+	// The buffs are on the player while the component is enabled, at the level last set.
 	void OnEnable()
 	{
+		ActivateStatMods(currentLevel);
 	}
 	
 	void OnDisable()
 	{
+		DeactivateStatMods(currentLevel);
 	}
 
 	/// <summary>

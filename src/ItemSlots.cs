@@ -256,6 +256,9 @@ public class ItemSlots : MonoBehaviour
             // UseConsumable.
             ActivateModifier(slot);
         }
+
+        // Update Show Slots
+        UpdateSlotShow();
     }
 
     // This is used with only one time clicking, so it automatically will try

@@ -27,18 +27,26 @@ public class StatController : MonoBehaviour {
 			modifiers.Add(modifier);
 	}
 
+	/// <summary>Removes the first modifier equal to this one, as a rebuilt copy is.</summary>
 	public void RemoveModifier(StatModifier modifier) {
-		modifiers.Remove(modifier);
+		RemoveAt(modifiers.IndexOf(modifier));
+	}
+
+	void RemoveAt(int index) {
+		if (index >= 0)
+			modifiers.RemoveAt(index);
 		health = System.Math.Min(health, MaxHealth);
 	}
 
+	// An expired modifier is removed itself, so an equal one that lasts stays.
 	void Update() {
-		foreach (StatModifier m in modifiers.ToArray()) {
+		for (int i = modifiers.Count - 1; i >= 0; i--) {
+			StatModifier m = modifiers[i];
 			if (m.Duration <= 0)
 				continue;
 			m.Duration -= Time.deltaTime;
 			if (m.Duration <= 0)
-				RemoveModifier(m);
+				RemoveAt(i);
 		}
 	}
 }

@@ -228,9 +228,9 @@ public class WorldCard2 : MonoBehaviour {
             PopulateGrid();
 
             // This runs after SelectWorld, which resets the level to 0, so the saved last level
-            // wins.
+            // wins, and its label with it.
             int tempIndex = PlayerPrefs.GetInt("lastLevelIndex", 0);
-            worldGrid.selectedLevelIndex = tempIndex;
+            worldGrid.SelectLevel(tempIndex);
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap ads SDK (namespace Heyzap), a service that is not rebuilt: fetch makes an ad
-// ready, show plays a ready ad by calling the display listener with "show" then "hide", or "failed".
+// ready, show plays a ready ad by calling the display listener with "show", "audio_starting",
+// "audio_finished" and "hide", or "failed".
 namespace Heyzap
 {
 	public delegate void AdDisplayListener(string state, string tag);
@@ -34,6 +35,8 @@ namespace Heyzap
 			ready = false;
 			shown++;
 			listener("show", tag);
+			listener("audio_starting", tag);
+			listener("audio_finished", tag);
 			listener("hide", tag);
 		}
 	}

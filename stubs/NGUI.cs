@@ -1,5 +1,6 @@
 // Stand-in for NGUI, the UI library the game's scripts use: a small working replacement in memory
-// (labels, sprites, grid layout, tweens, panel springs, child creation, localization). No drawing.
+// (labels, sprites, button messages, grid layout, tweens, panel springs, child creation,
+// localization). No drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,18 @@ public class UISprite : MonoBehaviour
 	public Color color = Color.white;
 	public int depth;
 	public float alpha { get { return color.a; } set { color.a = value; } }
+}
+
+/// <summary>A button's click forwarder: Send calls functionName on target, its own object when none is set.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void Send()
+	{
+		(target != null ? target : gameObject).SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UIPanel : MonoBehaviour

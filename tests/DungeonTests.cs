@@ -43,13 +43,14 @@ public class BackButtonTests : GameTest
 	class Clicks : MonoBehaviour
 	{
 		public int count;
-		void Send() { count++; }
+		void Click() { count++; }
 	}
 
 	static Clicks Button(string name, GameObject parent, string tag)
 	{
 		GameObject go = Scenes.Make(name, parent);
 		go.tag = tag;
+		go.AddComponent<UIButtonMessage>().functionName = "Click";
 		return go.AddComponent<Clicks>();
 	}
 
@@ -62,28 +63,33 @@ public class BackButtonTests : GameTest
 	[Fact]
 	public void EscapeAndSpaceGoToTheFrontmostBackButton()
 	{
-		Scenes.Make("Handler").AddComponent<BackButtonHandler>();
-		GameObject popUp = Scenes.Make("PopUp");
-		Clicks inactive = Button("Hidden", popUp, "BackButton");
-		inactive.gameObject.SetActive(false);
-		Clicks plain = Button("Plain", popUp, "Untagged");
-		Clicks popUpBack = Button("Close", popUp, "BackButton");
+		MenuScene menu = Menu();
+		PopUpManager manager = PopUpManager.GetInstance();
 		GameObject forge = Scenes.Make("ItemForge");
+		Clicks hidden = Button("Hidden", forge, "BackButton");
+		hidden.gameObject.SetActive(false);
+		Clicks plain = Button("Plain", forge, "Untagged");
 		Clicks forgeBack = Button("Close", forge, "BackButton");
 		GameObject about = Scenes.Make("Panel_about");
 		Clicks aboutBack = Button("Close", about, "BackButton");
 		Clicks pause = Button("btnPause", null, "Untagged");
-		Frames(1);
+		Frames(10);
 
+		// The daily bonus closes through its OK button, before the forge behind it.
+		Assert.Equal("Daily bonus", PopUpOf(menu).titleLabel.text);
 		Press(KeyCode.Escape);
-		Assert.Equal(new[] { 0, 0, 1, 0, 0 }, new[] { inactive, plain, popUpBack, forgeBack, aboutBack }.Select(c => c.count));
-		popUpBack.gameObject.SetActive(false);
+		Assert.False(manager.inScreen);
+		// Space on the free-gold question picks No, so no video is asked for.
+		menu.freeGold.GetComponent<FreeGoldButton>().FreeGoldVungle();
 		Press(KeyCode.Space);
-		Assert.Equal(1, popUpBack.count + forgeBack.count);
+		Assert.False(manager.inScreen);
+		Assert.Equal(0, forgeBack.count);
 
-		popUp.SetActive(false);
 		Press(KeyCode.Space);
-		Assert.Equal(1, forgeBack.count);
+		Assert.Equal(new[] { 0, 0, 1, 0 }, new[] { hidden, plain, forgeBack, aboutBack }.Select(c => c.count));
+		forgeBack.gameObject.SetActive(false);
+		Press(KeyCode.Escape);
+		Assert.Equal(0, aboutBack.count);
 		forge.SetActive(false);
 		Press(KeyCode.Escape);
 		Assert.Equal(1, aboutBack.count);
@@ -97,7 +103,6 @@ public class BackButtonTests : GameTest
 		Assert.Equal(0, pause.count);
 		Time.timeScale = 1;
 		Press(KeyCode.Escape);
-		Frames(1);
 		Assert.Equal(1, pause.count);
 	}
 }

@@ -46,7 +46,6 @@ public class ItemSlotsTests : GameTest
 		Frames(20);
 		Assert.Equal(Vector3.zero, menu.itemSlots.transform.localPosition);
 		Assert.Same(potion, slots.equippedItems[0]);
-		slots.UpdateSlotShow();
 		Assert.Equal("icon_potion_health", slots.equippedItemsIcons[0].spriteName);
 		Assert.Equal("3", slots.equippedItemsQtLabel[0].text);
 		Assert.Equal("Equipped", potion.buyButtonLabel.text);
@@ -112,32 +111,44 @@ public class ItemSlotsTests : GameTest
 		Frames(30);
 		Assert.Null(menu.player.transform.Find("Sparkles(Clone)"));
 
+		// While paused the ring takes the idle potion's slot. Its modifier equals the strength
+		// potion's, and the potion's running out takes only its own off.
+		Time.timeScale = 0;
+		Frames(1);
+		ring.SendMessage("OnClick");
+		slots.SendMessage("Slot1Button");
+		Time.timeScale = 1;
+		Frames(1);
+		Assert.Equal(120, player.MaxHealth);
 		slots.SendMessage("Slot2Button");
 		slots.SendMessage("Slot2Button");
 		Assert.Equal(1, strength.consumableCurrentQt);
-		Assert.Equal(120, player.MaxHealth);
+		Assert.Equal(140, player.MaxHealth);
 		Assert.Equal(Greyed, slots.equippedItemsIcons[1].color);
 		Frames(11, 1f);
-		Assert.Equal(100, player.MaxHealth);
+		Assert.Equal(120, player.MaxHealth);
 		Assert.Equal(Color.white, slots.equippedItemsIcons[1].color);
 		slots.SendMessage("Slot2Button");
-		Frames(11, 1f);
+		Frames(6, 1f);
+		Assert.Equal(140, player.MaxHealth);
+		Frames(5, 1f);
+		Assert.Equal(120, player.MaxHealth);
 		Assert.Equal(Greyed, slots.equippedItemsIcons[1].color);
 
 		slots.SendMessage("Slot3Button");
 		slots.SendMessage("Slot3Button");
-		Assert.Equal(105, player.MaxHealth);
+		Assert.Equal(125, player.MaxHealth);
 		Assert.Equal(3, PlayerPrefs.GetInt("challengeCount4"));
 		Assert.Equal(1, PlayerPrefs.GetInt("challengeCount5"));
 
 		// A paused store keeps the running item in its slot; the next game takes its modifier off.
 		Time.timeScale = 0;
 		Frames(1);
-		ring.SendMessage("OnClick");
+		potion.SendMessage("OnClick");
 		slots.SendMessage("Slot3Button");
 		Assert.Same(fire, slots.equippedItems[2]);
 		slots.NewGameStarted();
-		Assert.Equal(100, player.MaxHealth);
+		Assert.Equal(120, player.MaxHealth);
 	}
 }
 
@@ -154,16 +165,19 @@ public class ItemBuffsTests : GameTest
 	}
 
 	[Fact]
-	public void BuffsScaleWithLevelHealBeforeALevelAndComeOffAgain()
+	public void EnabledBuffsScaleWithTheSetLevelHealBeforeALevelAndComeOffWhenDisabled()
 	{
 		ItemBuffs buffs;
 		StatController stats = Player(out buffs);
+		Assert.Equal(110, stats.health);
 		stats.health = 50;
-		buffs.ActivateStatMods(2);
+		buffs.enabled = false;
+		buffs.SetItemLevel(2);
+		buffs.enabled = true;
 		Assert.Equal(120, stats.MaxHealth);
 		Assert.Equal(120, stats.health);
 
-		buffs.DeactivateStatMods(2);
+		buffs.enabled = false;
 		Assert.Equal(100, stats.MaxHealth);
 		Assert.Equal(100, stats.health);
 	}
@@ -176,7 +190,8 @@ public class ItemBuffsTests : GameTest
 		stats.health = 50;
 		Profile.levelHasStarted = true;
 		Constants.gameMode = Constants.GAME_MODE.tournament;
-		buffs.ActivateStatMods(0);
+		buffs.enabled = false;
+		buffs.enabled = true;
 		Assert.Equal(110, stats.MaxHealth);
 		Assert.Equal(50, stats.health);
 

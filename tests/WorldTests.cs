@@ -155,6 +155,7 @@ public class WorldSelectTests : GameTest
 		WorldGrid grid = menu.worldGrid.GetComponent<WorldGrid>();
 		Assert.Equal(1, grid.selectedWorldIndex);
 		Assert.Equal(1, grid.selectedLevelIndex);
+		Assert.Equal("3 stars: finish in 2:15", grid.selectedWorld3StarsReq.text);
 
 		Cards(menu)[0].SendMessage("OnClick");
 		Frames(1);

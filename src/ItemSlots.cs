@@ -206,6 +206,11 @@ public class ItemSlots : MonoBehaviour
             return;
         }
 
+        // An item running in another slot stays there, as a slot in use cannot be changed
+        int equippedSlot = FindEquippedSlot(item);
+        if (equippedSlot >= 0 && itemInUse[equippedSlot])
+            return;
+
         // Check if slot is filled, so set to default before updating
         if (equippedItems[slot] != null)
         {
@@ -231,7 +236,7 @@ public class ItemSlots : MonoBehaviour
             // assigning.
             if (equippedItems[i] == item)
             {
-                // Unequip item already in use
+                // Unequip the idle copy
                 UnequipConsumable(i);
             }
         }

@@ -75,8 +75,15 @@ public class BackButtonTests : GameTest
 		Clicks pause = Button("btnPause", null, "Untagged");
 		Frames(10);
 
-		// The daily bonus closes through its OK button, before the forge behind it.
+		// A popup's back button that leaves it open gets one click a press.
 		Assert.Equal("Daily bonus", PopUpOf(menu).titleLabel.text);
+		PopUpOf(menu).okButton.SetActive(false);
+		Clicks popUpBack = Button("Back", menu.popUp, "BackButton");
+		Press(KeyCode.Escape);
+		Assert.Equal(1, popUpBack.count);
+		popUpBack.gameObject.SetActive(false);
+		PopUpOf(menu).okButton.SetActive(true);
+		// The daily bonus closes through its OK button, before the forge behind it.
 		Press(KeyCode.Escape);
 		Assert.False(manager.inScreen);
 		// Space on the free-gold question picks No, so no video is asked for.

@@ -141,12 +141,16 @@ public class ItemSlotsTests : GameTest
 		Assert.Equal(3, PlayerPrefs.GetInt("challengeCount4"));
 		Assert.Equal(1, PlayerPrefs.GetInt("challengeCount5"));
 
-		// A paused store keeps the running item in its slot; the next game takes its modifier off.
+		// A paused store keeps the running item in its slot, as target or as the item moved; the next game takes its modifier off.
 		Time.timeScale = 0;
 		Frames(1);
 		potion.SendMessage("OnClick");
 		slots.SendMessage("Slot3Button");
 		Assert.Same(fire, slots.equippedItems[2]);
+		fire.SendMessage("OnClick");
+		slots.SendMessage("Slot1Button");
+		Frames(1);
+		Assert.Equal(new[] { ring, strength, fire }, slots.equippedItems);
 		slots.NewGameStarted();
 		Assert.Equal(120, player.MaxHealth);
 	}

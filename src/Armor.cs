@@ -24,9 +24,9 @@ public class Armor : MonoBehaviour
 		
 	void OnEnable()
 	{
-		foreach(GameObject armorPieces in armorPieces)
+		foreach(GameObject armorPiece in armorPieces)
 		{
-			armorPieces.active = true;
+			armorPiece.active = true;
 		}
 
 		// Both materials get the same texture, so a hit flash changes only the material and keeps
@@ -37,10 +37,10 @@ public class Armor : MonoBehaviour
 	
 	void OnDisable()
 	{
-		foreach(GameObject armorPieces in armorPieces)
+		foreach(GameObject armorPiece in armorPieces)
 		{
-			if(armorPieces != null)
-				armorPieces.active = false;
+			if(armorPiece != null)
+				armorPiece.active = false;
 		}
 	}
 

@@ -35,8 +35,8 @@ public class DungeonManager : MonoBehaviour {
 			public List<List<Enemy>> enemiesType;
 			
 			//Todos os outros dados que precisa no StarsSetManager vo ser passado pra uma terceira list
-			public List<int> startDeaths;
-			public List<int> startRewards;
+			public List<int> starDeaths;
+			public List<int> starRewards;
 
 			//Recompensa para o modo sobrevivência
 			public int[] survivalRewards;
@@ -215,14 +215,14 @@ public class DungeonManager : MonoBehaviour {
 
 
                 //Parsing Stars
-                tempDungeon.startDeaths = new List<int>();
-                tempDungeon.startRewards = new List<int>();
+                tempDungeon.starDeaths = new List<int>();
+                tempDungeon.starRewards = new List<int>();
                 // Deaths and rewards are paired by index, with one entry per star element in
                 // document order.
                 foreach (XElement s in d.Element("stars").Elements())
                 {
-                    tempDungeon.startDeaths.Add(int.Parse(s.Attribute("deaths").Value));
-                    tempDungeon.startRewards.Add(int.Parse(s.Attribute("reward").Value));
+                    tempDungeon.starDeaths.Add(int.Parse(s.Attribute("deaths").Value));
+                    tempDungeon.starRewards.Add(int.Parse(s.Attribute("reward").Value));
                 }
 
 

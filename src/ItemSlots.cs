@@ -39,7 +39,7 @@ public class ItemSlots : MonoBehaviour
     [HideInInspector]
     public GameObject[] equippedItemsBorder = new GameObject[ITEM_MAX_SLOTS];
     TweenColor[] equippedItemsBorderTween = new TweenColor[ITEM_MAX_SLOTS];
-    GameObject[] instatiatedEffect = new GameObject[ITEM_MAX_SLOTS];
+    GameObject[] instantiatedEffect = new GameObject[ITEM_MAX_SLOTS];
 
     /// <summary>
     /// True while a timed or whole-level item is active in that slot; a slot in use cannot be
@@ -520,14 +520,14 @@ public class ItemSlots : MonoBehaviour
         // Activate the effect (Particle effect)
         if (equippedItems[slot].consumableEffect != null)
         {
-            // Instatiate effect
-            instatiatedEffect[slot] = (GameObject)Instantiate(equippedItems[slot].consumableEffect);
+            // Instantiate effect
+            instantiatedEffect[slot] = (GameObject)Instantiate(equippedItems[slot].consumableEffect);
 
             // Set parent for movement attachment
-            instatiatedEffect[slot].transform.parent = playerTarget.transform;
+            instantiatedEffect[slot].transform.parent = playerTarget.transform;
 
             // Update proper positioning
-            instatiatedEffect[slot].transform.localPosition = new Vector3(0, equippedItems[slot].consumableEffectOffsetY, 0);
+            instantiatedEffect[slot].transform.localPosition = new Vector3(0, equippedItems[slot].consumableEffectOffsetY, 0);
 
             // If it's an consumable
             if (equippedItems[slot].type == StoreItem.ItemType.Consumable)
@@ -542,7 +542,7 @@ public class ItemSlots : MonoBehaviour
                 else
                 {
                     // Remove effect when finishes
-                    RemoveEffect(slot, instatiatedEffect[slot].GetComponent<ParticleSystem>().duration);
+                    RemoveEffect(slot, instantiatedEffect[slot].GetComponent<ParticleSystem>().duration);
                 }
             }
         }
@@ -566,10 +566,10 @@ public class ItemSlots : MonoBehaviour
     void RemoveEffect(int slot, float timeToRemove)
     {
         // Check if we found the effect previously
-        if (instatiatedEffect[slot] != null)
+        if (instantiatedEffect[slot] != null)
         {
             // Remove Effect
-            Destroy(instatiatedEffect[slot], timeToRemove);
+            Destroy(instantiatedEffect[slot], timeToRemove);
         }
     }
 

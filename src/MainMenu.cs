@@ -42,8 +42,8 @@ public class MainMenu : MonoBehaviour {
 		
 		if(utils.CheckForTomorrow(true)){
 			Localization loc = Localization.instance;
-			PopUpManager.GetInstance().ShowChallengeMessage(loc.Get("STR_DAILY_BONUS"), loc.Get("STR_DAILY_BONUS_MESSAGE"), PopUpManager.PopUpButtons.Ok, null, string.Empty, 100, 0);
-			// Gold is added right after the popup is shown, without waiting for Ok.
+			PopUpManager.GetInstance().ShowChallengeMessage(loc.Get("STR_DAILY_BONUS"), loc.Get("STR_DAILY_BONUS_MESSAGE"), PopUpManager.PopUpButtons.OK, null, string.Empty, 100, 0);
+			// Gold is added right after the popup is shown, without waiting for OK.
 			Profile.AddGold(100, true);
 		}
 		yield return null;

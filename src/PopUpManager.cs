@@ -5,7 +5,7 @@ using UnityEngine;
 /// here when it wakes.
 /// </summary>
 public class PopUpManager {
-	public enum PopUpButtons { OK, Ok = OK, YesNo, Cancel }
+	public enum PopUpButtons { OK, YesNo, Cancel }
 
 	static PopUpManager instance;
 	public PopUp popUp;

@@ -144,8 +144,8 @@ public class WorldGrid : MonoBehaviour {
     void UpdateReqLabel(int worldIndex, int levelIndex)
     {
         int maxCompletionTime = (int)dungeon.GetComponent<DungeonManager>().GetCompletionTime(worldIndex, levelIndex);
-        string requisitionLabelFormat = Localization.instance.Get("STR_3_STARS_REQ");
-        selectedWorld3StarsReq.text = string.Format(requisitionLabelFormat, Constants.TimeToString(maxCompletionTime));
+        string requirementLabelFormat = Localization.instance.Get("STR_3_STARS_REQ");
+        selectedWorld3StarsReq.text = string.Format(requirementLabelFormat, Constants.TimeToString(maxCompletionTime));
     }
 
     /// <summary>

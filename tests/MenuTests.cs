@@ -36,7 +36,7 @@ public class PopUpTests : GameTest
 		Assert.False(manager.inScreen);
 		Assert.Equal(1, receiver.calls);
 
-		manager.Show("Title", "Text", PopUpManager.PopUpButtons.Ok);
+		manager.Show("Title", "Text", PopUpManager.PopUpButtons.OK);
 		Assert.True(popUp.okButton.activeSelf && !popUp.yesButton.activeSelf);
 		popUp.Confirm();
 		Assert.Equal(1, receiver.calls);

@@ -25,8 +25,8 @@ public class WorldDataTests : GameTest
 		Assert.Equal(new[] { 2 }, first.enemiesType[0].Select(e => e.qt));
 		Assert.Equal(new[] { "Bat", "Skeleton" }, first.enemiesType[1].Select(e => e.prefab));
 		Assert.Equal(new[] { 1, 1 }, first.enemiesType[1].Select(e => e.qt));
-		Assert.Equal(new[] { 3, 1, 0 }, first.startDeaths);
-		Assert.Equal(new[] { 10, 20, 40 }, first.startRewards);
+		Assert.Equal(new[] { 3, 1, 0 }, first.starDeaths);
+		Assert.Equal(new[] { 10, 20, 40 }, first.starRewards);
 		Assert.Equal(new[] { 50, 1 }, first.survivalRewards);
 		Assert.Equal(string.Empty, first.bossPrefabName);
 		Assert.Equal("BossSkeleton", worlds[0].dungeons[7].bossPrefabName);

@@ -69,8 +69,7 @@ public class BackButtonHandler : MonoBehaviour
 	/// </summary>
 	private GameObject FindFirstChildActiveBackButton(GameObject go)
 	{
-		Transform[] t = go.transform.GetComponentsInChildren<Transform>();
-		foreach (Transform trans in t)
+		foreach (Transform trans in go.transform.GetComponentsInChildren<Transform>())
 		{
 			if (trans.tag == "BackButton" && trans.gameObject.activeSelf)
 			{

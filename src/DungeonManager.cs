@@ -74,7 +74,7 @@ public class DungeonManager : MonoBehaviour {
 	//Mult World - a posição do mundo na UI atual
 	public int worldCount;
 	
-	public int[] dungeonsStars = new int[8];
+	public int[] dungeonsStars = new int[Constants.MAX_LEVELS];
 	
 	#region Metódos que serão usados na nova UI
 	public string worldName;
@@ -362,15 +362,13 @@ public class DungeonManager : MonoBehaviour {
 	/// </summary>
 	public int GetLevelSave (int level, int worldNumber)
 	{
-		int temp = PlayerPrefs.GetInt("level_0"+level+"_world_"+worlds[worldNumber].id);
-		return temp;
+		return PlayerPrefs.GetInt("level_0"+level+"_world_"+worlds[worldNumber].id);
 		
 	}
 
 	public int GetLevelSave (int level, string worldID)
 	{		
-		int temp = PlayerPrefs.GetInt("level_0" + level + "_world_" + worldID);
-		return temp;		
+		return PlayerPrefs.GetInt("level_0" + level + "_world_" + worldID);		
 	}
 	#endregion
 

@@ -45,7 +45,7 @@ public class ItemBuffs : MonoBehaviour {
 	{
 		foreach(StatModifierByLevel buff in buffsByLevel)
 		{			
-			statController.AddModifier(buff.TransformToStatModifier(level, 0).Clone() as StatModifier);
+			statController.AddModifier(buff.TransformToStatModifier(level, 0));
 
 			// Health buffs also refill health to full before a level starts, or at any time in
 			// dungeon, boss and arena modes.
@@ -63,7 +63,7 @@ public class ItemBuffs : MonoBehaviour {
 	{
 		foreach(StatModifierByLevel buff in buffsByLevel)
 		{
-			statController.RemoveModifier(buff.TransformToStatModifier(level, 0).Clone() as StatModifier);
+			statController.RemoveModifier(buff.TransformToStatModifier(level, 0));
 		}
 	}
 }

@@ -6,7 +6,7 @@ using System;
 /// the one that was added.
 /// </summary>
 [Serializable]
-public class StatModifier : ICloneable {
+public class StatModifier {
 	public StatType StatName;
 	public StatModifierType ModifierType;
 	public float Amount;
@@ -17,10 +17,6 @@ public class StatModifier : ICloneable {
 		ModifierType = type;
 		Amount = amount;
 		Duration = duration;
-	}
-
-	public object Clone() {
-		return MemberwiseClone();
 	}
 
 	public override bool Equals(object obj) {

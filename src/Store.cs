@@ -85,8 +85,8 @@ public class Store : MonoBehaviour {
         // Buttons are destroyed immediately, not at end of frame, so the Reposition below lays out
         // the grid without them.
         if (Constants.IAP_VERSION == Constants.IAP_VERSIONS.PlayPhone) {
-            foreach (GameObject notInPlayphoneButtons in notInPlayphone) {
-                DestroyImmediate(notInPlayphoneButtons);
+            foreach (GameObject notInPlayphoneButton in notInPlayphone) {
+                DestroyImmediate(notInPlayphoneButton);
             }
             itemsGrid.Reposition();
         }
@@ -151,7 +151,7 @@ public class Store : MonoBehaviour {
 		skillStore.SetActive(true);
 		SetButtonActive (ButtonSkills);
         storeSkill.ShowDetailSkillPanel();
-		ActivateFade(false);;
+		ActivateFade(false);
 		// While the game is paused the back button is hidden, so the player must leave through
 		// NextButton, which resumes the game.
 		if (PlayerPrefs.GetInt("paused") == 1) {

@@ -62,9 +62,7 @@ public class WorldCard2 : MonoBehaviour {
         
         UpdateWorldInfo();
 
-        int tempIndex = PlayerPrefs.GetInt("lastWorldIndex", 0);
-
-        if (worldIndex == tempIndex)
+        if (worldIndex == PlayerPrefs.GetInt("lastWorldIndex", 0))
         {
             SelectedCard();
         }
@@ -85,7 +83,7 @@ public class WorldCard2 : MonoBehaviour {
             worldUnlocked = true;
             lockedSprite.depth = 0;
             lockedText.text = string.Empty;
-            totalStarsLabel.GetComponent<UILabel>().text = GetTotalWorldStars().ToString("00/24");
+            totalStarsLabel.text = GetTotalWorldStars().ToString("00/24");
 
             starSprite.depth = 7;
             lockedBar.depth = 0;
@@ -207,7 +205,7 @@ public class WorldCard2 : MonoBehaviour {
         worldName = transform.FindChild("Card").FindChild("label_world_name").GetComponent<UILabel>();
         if (worldUnlocked)
         {
-            totalStarsLabel.GetComponent<UILabel>().text = GetTotalWorldStars().ToString("00/24");
+            totalStarsLabel.text = GetTotalWorldStars().ToString("00/24");
         }
         worldName.text = string.Empty;
     }
@@ -229,8 +227,7 @@ public class WorldCard2 : MonoBehaviour {
 
             // This runs after SelectWorld, which resets the level to 0, so the saved last level
             // wins, and its label with it.
-            int tempIndex = PlayerPrefs.GetInt("lastLevelIndex", 0);
-            worldGrid.SelectLevel(tempIndex);
+            worldGrid.SelectLevel(PlayerPrefs.GetInt("lastLevelIndex", 0));
         }
     }
 

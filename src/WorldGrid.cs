@@ -111,7 +111,7 @@ public class WorldGrid : MonoBehaviour {
             {
                 Localization localized = Localization.instance;
 
-                PopUpManager popupManager = PopUpManager.GetInstance() as PopUpManager;
+                PopUpManager popupManager = PopUpManager.GetInstance();
                 string message = String.Format(localized.Get("STR_UNLOCKED_WORLD_TOOLTIP"), localized.Get("STR_WORLD_NAME_0" + highestUnlockedWorld));
                 popupManager.Show(localized.Get("STR_UNLOCKED_WORLD_TITLE"), message, PopUpManager.PopUpButtons.OK, null, null, 0f);
             }
@@ -143,7 +143,7 @@ public class WorldGrid : MonoBehaviour {
 
     void UpdateReqLabel(int worldIndex, int levelIndex)
     {
-        int maxCompletionTime = (int)dungeon.GetComponent<DungeonManager>().GetCompletionTime(worldIndex, levelIndex);
+        int maxCompletionTime = dungeon.GetComponent<DungeonManager>().GetCompletionTime(worldIndex, levelIndex);
         string requirementLabelFormat = Localization.instance.Get("STR_3_STARS_REQ");
         selectedWorld3StarsReq.text = string.Format(requirementLabelFormat, Constants.TimeToString(maxCompletionTime));
     }
